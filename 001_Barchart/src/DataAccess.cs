@@ -1,6 +1,7 @@
 using BLSoft;
 using ExtremeConfigAwait;
 using FinanceLib;
+using MineRia;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -71,7 +71,20 @@ namespace FinanceLib
             Custom,
             PreMarket,
             OneDayPlus,
-            T4Hours
+            T4Hours,
+            Hourly,
+            Minutes10,
+            Minutes5,
+            Emini,
+            Chart,
+            Daily,
+            DailyHighLow,
+            DailyHighLowClose,
+            Weekly,
+            Monthly,
+            Monthly12,
+            Yearly,
+            Yearly10
         }
         public static RangeOption GetRangeOption(string rangeCode)
         {
