@@ -16,6 +16,7 @@ using FinanceLib;
 
 using BLSoft;
 using DalleFen;
+using MineRia;
 using ReaderUtils;
 
 namespace CommodityReader
@@ -951,7 +952,7 @@ WHERE `ID` = @stockID
                 strValue = GenerateDisplayValue(s.IntradayCurrent ?? s.LastValue, s.BaseCode, true);
                 updateResults.Add(await ExecuteTagAsync("displayPrice", strValue, "text", stockId, cmdInsTags, cmdUpdTags));
 
-                strValue = FuturesUtil.GetContractMonthYear(s.Symbol, FuturesUtil.MonthNameStyle.Abbreviated, FuturesUtil.YearStyle.FourDigit);
+                strValue = FuturesUtil.GetContractMonthYear(s.Symbol, FuturesUtil.MonthNameStyle.Abbreviation, FuturesUtil.YearStyle.FullYear);
                 updateResults.Add(await ExecuteTagAsync("displayDate", strValue, "text", stockId, cmdInsTags, cmdUpdTags));
 
                 // report results
@@ -1352,7 +1353,7 @@ WHERE `ID` = @topicId
         var stock = await this.GetStockAsync(symbol);
         if (stock != null)
         {
-          symbolName = FuturesUtil.GetContractMonth(stock.Symbol, FuturesUtil.MonthNameStyle.Abbreviated) + " " + stock.Name;
+          symbolName = FuturesUtil.GetContractMonth(stock.Symbol, FuturesUtil.MonthNameStyle.Abbreviation) + " " + stock.Name;
         }
       }
       return symbolName;
@@ -1440,7 +1441,7 @@ WHERE `ID` = @topicId
       // we didn't resolve * in the request symbol, so formulate the contract name from
       // the symbol that we got back.
       if (stock.Symbol == symbol)
-        stock.Name = FuturesUtil.GetContractMonthYear(stock.Symbol, FuturesUtil.MonthNameStyle.Abbreviated, FuturesUtil.YearStyle.TwoDigit) + " " + stock.Name;
+        stock.Name = FuturesUtil.GetContractMonthYear(stock.Symbol, FuturesUtil.MonthNameStyle.Abbreviation, FuturesUtil.YearStyle.Abbreviation) + " " + stock.Name;
       stock.BaseCode = await dataApi.GetBaseCode(stock.Symbol, true);
 
       uint topicId = Convert.ToUInt32(radListTopics.SelectedItem.Value);
@@ -1533,7 +1534,7 @@ VALUES (@name, @topicId, @charId, @symbol, 1, @volume, @priceChange, @price, @la
                   await ExecuteTagAsync("displayPrice", strValue, "text", newId, cmd);
 
                   // #3 
-                  strValue = FuturesUtil.GetContractMonthYear(stock.Symbol, FuturesUtil.MonthNameStyle.Abbreviated, FuturesUtil.YearStyle.FourDigit);
+                  strValue = FuturesUtil.GetContractMonthYear(stock.Symbol, FuturesUtil.MonthNameStyle.Abbreviation, FuturesUtil.YearStyle.FullYear);
                   if (await ExecuteTagAsync("displayDate", strValue, "text", newId, cmd) >= 0)
                     success = true;
                 }
