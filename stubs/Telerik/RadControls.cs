@@ -23,10 +23,26 @@ namespace Telerik.WinControls.UI
         public bool StretchVertically { get; set; }
     }
 
+    /// <summary>
+    /// Draws its own text, wrapped when TextWrap is set, so that text taller than Mono's button
+    /// padding allows still shows.
+    /// </summary>
     public class RadButton : Button, ISupportInitialize
     {
+        private bool painting;
         public RootRadElement RootElement { get; } = new RootRadElement();
         public bool TextWrap { get; set; }
+        public override string Text { get => painting ? "" : base.Text; set => base.Text = value; }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            painting = true;
+            base.OnPaint(e);
+            painting = false;
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | (TextWrap ? TextFormatFlags.WordBreak : TextFormatFlags.Default));
+        }
+
         public void BeginInit() { }
         public void EndInit() { }
     }

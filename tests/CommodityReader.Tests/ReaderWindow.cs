@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ReaderUtils;
+using Xunit;
+
+namespace CommodityReader.Tests
+{
+    /// <summary>
+    /// Runs the program's own start (ReaderContext) on a UI thread of its own, and lets a test
+    /// reach the windows' controls, wait for their work and answer their message boxes.
+    /// </summary>
+    internal sealed class ReaderWindow : IDisposable
+    {
+        private readonly Thread thread;
+        private readonly ManualResetEventSlim ended = new ManualResetEventSlim();
+        private Control anchor;
+
+        public ReaderWindow(string dataDir)
+        {
+            Globals.dataDir = dataDir;
+            Globals.exit = false;
+            var started = new ManualResetEventSlim();
+            thread = new Thread(() =>
+            {
+                var context = new ReaderContext();
+                anchor = new Control();
+                anchor.CreateControl();
+                started.Set();
+                Application.Run(context);
+                anchor.Dispose();
+                ended.Set();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            started.Wait();
+        }
+
+        public T Ui<T>(Func<T> action) => (T)anchor.Invoke(action);
+
+        public void Ui(Action action) => anchor.Invoke(action);
+
+        public FormMain[] Forms => Ui(() => Application.OpenForms.OfType<FormMain>().ToArray());
+
+        public static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+
+        public T Control<T>(FormMain form, string name) => Field<T>(form, name);
+
+        /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
+        public void WaitFor(Func<bool> condition, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!Ui(condition))
+            {
+                Assert.True(DateTime.Now < end, "Timed out waiting for the window.");
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>Waits for a message box, answers it and returns its text.</summary>
+        public string Answer(DialogResult result = DialogResult.OK, int seconds = 20)
+        {
+            Form box = null;
+            WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, seconds);
+            return Ui(() =>
+            {
+                string text = Field<string>(box, "msgbox_text");
+                box.DialogResult = result;
+                return text;
+            });
+        }
+
+        /// <summary>Exits the way the program does, or closes what is left.</summary>
+        public void Dispose()
+        {
+            if (!ended.IsSet)
+            {
+                Globals.exit = true;
+                Ui(() => { foreach (var form in Application.OpenForms.OfType<Form>().ToArray()) form.Close(); });
+            }
+            ended.Wait(TimeSpan.FromSeconds(20));
+            Globals.exit = false;
+        }
+
+        public static string NewDataDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "reader-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
