@@ -46,8 +46,9 @@ namespace Barchart
         static OndemandApi()
         {
             // The trailing slash matters. Relative request URLs are resolved against this base,
-            // and without the slash the last path segment would be replaced.
-            string baseAddress = "https://ondemand.websol.barchart.com/";
+            // and without the slash the last path segment would be replaced. The environment
+            // setting ONDEMAND_BASE_ADDRESS points the client at another server.
+            string baseAddress = Environment.GetEnvironmentVariable("ONDEMAND_BASE_ADDRESS") ?? "https://ondemand.websol.barchart.com/";
             client.BaseAddress = new Uri(baseAddress);
             client.Timeout = new TimeSpan(0, 0, 30); // 30 seconds.
 
@@ -138,8 +139,10 @@ namespace Barchart
                         convertJson = false;
                         ErrorLog.Log(ErrorLogType.Warning, $"GetAccountDetails request returned a non-success code of {status.code}.");
                     }
-
-                    convertJson = true;
+                    else
+                    {
+                        convertJson = true;
+                    }
                 }
 
                 if (convertJson)

@@ -21,6 +21,7 @@ namespace CommodityReader.Tests
 
         public ReaderWindow(string dataDir)
         {
+            StandIn.Start();
             Globals.dataDir = dataDir;
             Globals.exit = false;
             var started = new ManualResetEventSlim();
