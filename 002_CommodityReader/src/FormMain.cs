@@ -891,8 +891,14 @@ WHERE `ID` = @stockID
           // after each stock.
           List<int> updateResults = new List<int>(5);
 
-          // refresh the details of all the stocks from the data feed
-          await this.dataApi.RefreshStockListAsync(stockList);
+          // refresh the details of all the stocks from the data feed; those the feed has no quote
+          // for are logged and not updated.
+          List<Stock> failedStocks = await this.dataApi.RefreshStockListAsync(stockList);
+          foreach (var failed in stocks.Where(pair => failedStocks.Contains(pair.Value)).ToList())
+          {
+            ErrorLog.Log(ErrorLogType.Warning, "No quote for the symbol " + failed.Value.Symbol + " so it will not be updated.");
+            stocks.Remove(failed.Key);
+          }
 
           // after the refresh is done we can update all the DB rows.
           cmd.CommandText = sqlUpdateStock;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,9 +16,26 @@ namespace CommodityReader.Tests
     /// </summary>
     internal sealed class ReaderWindow : IDisposable
     {
-        private readonly Thread thread;
+        private static readonly BlockingCollection<Action> starts = new BlockingCollection<Action>();
+        private static Control anchor;
         private readonly ManualResetEventSlim ended = new ManualResetEventSlim();
-        private Control anchor;
+
+        /// <summary>
+        /// One UI thread runs every test's start in turn: Mono posts the message that ends a
+        /// message loop to the thread that made the first window.
+        /// </summary>
+        static ReaderWindow()
+        {
+            var thread = new Thread(() =>
+            {
+                anchor = new Control();
+                anchor.CreateControl();
+                foreach (Action start in starts.GetConsumingEnumerable())
+                    start();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
 
         public ReaderWindow(string dataDir)
         {
@@ -25,24 +43,32 @@ namespace CommodityReader.Tests
             Globals.dataDir = dataDir;
             Globals.exit = false;
             var started = new ManualResetEventSlim();
-            thread = new Thread(() =>
+            starts.Add(() =>
             {
                 var context = new ReaderContext();
-                anchor = new Control();
-                anchor.CreateControl();
                 started.Set();
                 Application.Run(context);
-                anchor.Dispose();
                 ended.Set();
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
             started.Wait();
         }
 
         public T Ui<T>(Func<T> action) => (T)anchor.Invoke(action);
 
         public void Ui(Action action) => anchor.Invoke(action);
+
+        /// <summary>Runs on the UI thread without waiting, so a handler may open a message box.</summary>
+        public void Post(Action action) => anchor.BeginInvoke(action);
+
+        /// <summary>Shows the button's page, as a user would, and clicks it.</summary>
+        public void Click(FormMain form, string button) => Post(() =>
+        {
+            var control = Control<Button>(form, button);
+            for (Control parent = control; parent != null; parent = parent.Parent)
+                if (parent is TabPage page)
+                    ((TabControl)page.Parent).SelectedTab = page;
+            control.PerformClick();
+        });
 
         public FormMain[] Forms => Ui(() => Application.OpenForms.OfType<FormMain>().ToArray());
 
@@ -83,7 +109,7 @@ namespace CommodityReader.Tests
                 Globals.exit = true;
                 Ui(() => { foreach (var form in Application.OpenForms.OfType<Form>().ToArray()) form.Close(); });
             }
-            ended.Wait(TimeSpan.FromSeconds(20));
+            Assert.True(ended.Wait(TimeSpan.FromSeconds(20)), "The windows did not close.");
             Globals.exit = false;
         }
 
