@@ -789,7 +789,8 @@ WHERE `stockID` = @stockID
       await DBInitAsync();
       if (!await DBConnectAsync())
       {
-        ErrorLog.Log(ErrorLogType.Fatal, "Failed to connect to the database. Work cannot be done.");
+        errMsg = "Failed to connect to the database. Work cannot be done.";
+        ErrorLog.Log(ErrorLogType.Fatal, errMsg);
         return;
       }
       try

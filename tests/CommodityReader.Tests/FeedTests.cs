@@ -156,6 +156,31 @@ namespace CommodityReader.Tests
                 Assert.Equal("0", Scalar("SELECT COUNT(*) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` IN ('QQH27', 'QQ*1', 'LEZ27')"));
                 Assert.Equal("Feed read successfully.", Scalar("SELECT `message` FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
                 Assert.Equal("2:00", reader.Ui(() => reader.Control<TextBox>(form, "textBoxClock").Text));
+
+                // The next read updates the tags it inserted before.
+                TestDb.Execute("UPDATE `stock_tag` SET `value` = 'stale'");
+                reader.Ui(() => reader.Control<TextBox>(form, "textBoxStatus").Text = "");
+                reader.Click(form, "radButtonReadNow");
+                reader.WaitFor(() => reader.Control<TextBox>(form, "textBoxStatus").Text.EndsWith("Feed read successfully."));
+                Assert.Equal("8|0", Scalar("SELECT CONCAT_WS('|', COUNT(*), SUM(`value` = 'stale')) FROM `stock_tag`"));
+            }
+        }
+
+        [Fact]
+        public void CountdownReadsAndReportsFailures()
+        {
+            TestDb.Clear();
+            using (var reader = Open(Settings(enabled: true), out FormMain form))
+            {
+                // ZCZ29 has not traded: the stand-in's blank trade time fails to parse.
+                AddTopic(SourceId(reader, form), "Far", null, true, "ZCZ29");
+                var status = reader.Control<TextBox>(form, "textBoxStatus");
+                reader.Ui(() => reader.Control<NumericUpDown>(form, "numericUpDownDatafeedInterval").Value = 1);
+                reader.WaitFor(() => status.Text.EndsWith("Failed parsing the api result in GetQuotesAsync."));
+                Assert.Equal("0|1|Failed parsing the api result in GetQuotesAsync.", Scalar("SELECT CONCAT_WS('|', `ok`, `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
+
+                reader.Ui(() => reader.Control<TextBox>(form, "textBoxMysqlPassword").Text = "wrong");
+                reader.WaitFor(() => status.Text.EndsWith("Failed to connect to the database. Work cannot be done."));
             }
         }
 

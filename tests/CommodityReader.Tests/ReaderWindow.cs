@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -61,14 +63,24 @@ namespace CommodityReader.Tests
         public void Post(Action action) => anchor.BeginInvoke(action);
 
         /// <summary>Shows the button's page, as a user would, and clicks it.</summary>
-        public void Click(FormMain form, string button) => Post(() =>
+        public void Click(FormMain form, string button) => Post(() => ShowPage(Control<Button>(form, button)).PerformClick());
+
+        private static T ShowPage<T>(T control) where T : Control
         {
-            var control = Control<Button>(form, button);
             for (Control parent = control; parent != null; parent = parent.Parent)
                 if (parent is TabPage page)
                     ((TabControl)page.Parent).SelectedTab = page;
-            control.PerformClick();
-        });
+            return control;
+        }
+
+        /// <summary>Clicks the middle of a control with the mouse, through the X display.</summary>
+        public void MouseClick(Control control)
+        {
+            Point middle = Ui(() => ShowPage(control).PointToScreen(new Point(control.Width / 2, control.Height / 2)));
+            Thread.Sleep(200);
+            using (Process xdotool = Process.Start("xdotool", $"mousemove {middle.X} {middle.Y} click 1"))
+                xdotool.WaitForExit();
+        }
 
         public FormMain[] Forms => Ui(() => Application.OpenForms.OfType<FormMain>().ToArray());
 
