@@ -200,7 +200,7 @@ namespace CommodityReader
 
     private async void FormMain_FormClosed(object sender, FormClosedEventArgs e)
     {
-      agentStatus.UpdateStatus(false, "Application Closed", false);
+      agentStatus?.UpdateStatus(false, "Application Closed", false);
       await DBDisconnectAsync();
       dbConn?.Dispose();
       

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using ReaderUtils;
 
 namespace CommodityReader
@@ -23,14 +26,23 @@ namespace CommodityReader
   }
 
   /// <summary>
-  /// Opens the windows and ends the message loop when the last one has closed.
+  /// Opens a window per instance kept in instances.xml under Globals.dataDir, offers Exit on a
+  /// tray icon, and when the last window has closed keeps the instances handed back at exit.
   /// </summary>
   public class ReaderContext : ApplicationContext
   {
+    private static readonly XmlSerializer serializer = new XmlSerializer(typeof(List<Instance>));
+    private readonly NotifyIcon trayIcon = new NotifyIcon { Text = "Commodity Reader", ContextMenuStrip = new ContextMenuStrip() };
     private int openForms;
+
+    private static string SettingsFile => Path.Combine(Globals.dataDir, "instances.xml");
 
     public ReaderContext()
     {
+      if (File.Exists(SettingsFile))
+        using (var reader = File.OpenRead(SettingsFile))
+          Globals.instances = (List<Instance>)serializer.Deserialize(reader);
+
       // Without a saved instance, one window starts with the defaults the form holds.
       if (Globals.instances.Count == 0)
         using (var defaults = new FormMain())
@@ -40,11 +52,35 @@ namespace CommodityReader
       {
         var form = new FormMain();
         form.Settings(instance);
-        form.FormClosed += (sender, e) => { if (--openForms == 0) ExitThread(); };
+        form.FormClosed += FormClosed;
         openForms++;
         form.Show();
+        trayIcon.Icon = form.Icon;
       }
       Globals.instances.Clear();
+
+      trayIcon.ContextMenuStrip.Items.Add("Exit", null, (sender, e) => Exit());
+      trayIcon.Visible = true;
+    }
+
+    /// <summary>
+    /// Closes every window without asking; each hands its instance back into Globals.instances.
+    /// </summary>
+    private void Exit()
+    {
+      Globals.exit = true;
+      foreach (FormMain form in Application.OpenForms.OfType<FormMain>().ToArray())
+        form.Close();
+    }
+
+    private void FormClosed(object sender, FormClosedEventArgs e)
+    {
+      if (--openForms > 0)
+        return;
+      using (var writer = File.Create(SettingsFile))
+        serializer.Serialize(writer, Globals.instances);
+      trayIcon.Dispose();
+      ExitThread();
     }
   }
 }

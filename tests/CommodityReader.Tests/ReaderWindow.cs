@@ -21,6 +21,8 @@ namespace CommodityReader.Tests
         private static readonly BlockingCollection<Action> starts = new BlockingCollection<Action>();
         private static Control anchor;
         private readonly ManualResetEventSlim ended = new ManualResetEventSlim();
+        public ReaderContext Context { get; private set; }
+        public bool Ended => ended.IsSet;
 
         /// <summary>
         /// One UI thread runs every test's start in turn: Mono posts the message that ends a
@@ -47,9 +49,9 @@ namespace CommodityReader.Tests
             var started = new ManualResetEventSlim();
             starts.Add(() =>
             {
-                var context = new ReaderContext();
+                Context = new ReaderContext();
                 started.Set();
-                Application.Run(context);
+                Application.Run(Context);
                 ended.Set();
             });
             started.Wait();
