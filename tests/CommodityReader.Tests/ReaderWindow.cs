@@ -13,7 +13,7 @@ using Xunit;
 namespace CommodityReader.Tests
 {
     /// <summary>
-    /// Runs the program's own start (ReaderContext) on a UI thread of its own, and lets a test
+    /// Runs the program's own start (ReaderContext) on the test run's UI thread, and lets a test
     /// reach the windows' controls, wait for their work and answer their message boxes.
     /// </summary>
     internal sealed class ReaderWindow : IDisposable
