@@ -107,12 +107,15 @@ namespace CommodityReader.Tests
         {
             Form box = null;
             WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, seconds);
-            return Ui(() =>
+            string text = Ui(() =>
             {
-                string text = Field<string>(box, "msgbox_text");
                 box.DialogResult = result;
-                return text;
+                return Field<string>(box, "msgbox_text");
             });
+            // Gone from the open forms, its modal loop has ended and the handler that showed it
+            // has gone on.
+            WaitFor(() => !Application.OpenForms.Cast<Form>().Contains(box));
+            return text;
         }
 
         /// <summary>Exits the way the program does, or closes what is left.</summary>
