@@ -54,7 +54,7 @@ namespace CommodityReader.Tests
                 Application.Run(Context);
                 ended.Set();
             });
-            started.Wait();
+            Assert.True(started.Wait(TimeSpan.FromSeconds(30)), "The UI thread did not start the program.");
         }
 
         public T Ui<T>(Func<T> action) => (T)anchor.Invoke(action);
@@ -64,8 +64,12 @@ namespace CommodityReader.Tests
         /// <summary>Runs on the UI thread without waiting, so a handler may open a message box.</summary>
         public void Post(Action action) => anchor.BeginInvoke(action);
 
-        /// <summary>Shows the button's page, as a user would, and clicks it.</summary>
-        public void Click(FormMain form, string button) => Post(() => ShowPage(Control<Button>(form, button)).PerformClick());
+        /// <summary>Waits until the button is enabled, shows its page, as a user would, and clicks it.</summary>
+        public void Click(FormMain form, string button)
+        {
+            WaitFor(() => Control<Button>(form, button).Enabled);
+            Post(() => ShowPage(Control<Button>(form, button)).PerformClick());
+        }
 
         private static T ShowPage<T>(T control) where T : Control
         {
