@@ -88,8 +88,8 @@ namespace Barchart
 
         internal async Task<AccountDetails> GetAccountDetailsAsync()
         {
-            // Returns null when no key is set or the results array is empty. The module and
-            // exchange arrays are never null, only empty.
+            // Returns null when no key is set, the reply's status is not 200 or the results array
+            // is empty. The module and exchange arrays are never null, only empty.
             AccountDetails details = null;
             if (string.IsNullOrWhiteSpace(ApiKey))
             {
