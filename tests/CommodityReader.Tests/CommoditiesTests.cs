@@ -37,11 +37,7 @@ namespace CommodityReader.Tests
         private static ReaderWindow Open(out FormMain form)
         {
             Globals.instances.Clear();
-            Globals.instances.Add(new Instance
-            {
-                name = "Test Reader", MySQLServer = TestDb.Server, MySQLPort = TestDb.Port, MySQLUserid = TestDb.User, MySQLPassword = TestDb.Password,
-                DatabaseName = TestDb.Name, clockInterval = 120, enabled = false, flowURL = "", contentGroup = "Global", ApiKey = StandIn.Key
-            });
+            Globals.instances.Add(TestDb.Reader());
             var reader = new ReaderWindow(ReaderWindow.NewDataDir());
             FormMain f = form = reader.Forms.Single();
             reader.WaitFor(() => reader.Control<RadDropDownList>(f, "radListTopics").Items.Count > 0);
@@ -69,8 +65,6 @@ namespace CommodityReader.Tests
         private static void Raise(Control control, string method, EventArgs e) =>
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
 
-        private static string Scalar(string sql) => Convert.ToString(TestDb.Execute(sql));
-
         [Fact]
         public void ContentGroupsListTheirTopicsAndNewTopicsAreAdded()
         {
@@ -90,7 +84,7 @@ namespace CommodityReader.Tests
                 reader.WaitFor(() => reader.Control<RadDropDownList>(form, "radListTopics").Visible);
                 Assert.Equal(new[] { "Alpha Softs", "Meats" }, Topics(reader, form));
                 Assert.Equal("Meats", reader.Ui(() => reader.Control<RadDropDownList>(form, "radListTopics").Text));
-                Assert.Equal($"1|{sourceId}|{hubId}|Meats", Scalar("SELECT CONCAT_WS('|', `enabled`, `sourceID`, `hubID`, `broadcastName`) FROM `stock_topic` WHERE `market` = 'Meats'"));
+                Assert.Equal($"1|{sourceId}|{hubId}|Meats", TestDb.Scalar("SELECT CONCAT_WS('|', `enabled`, `sourceID`, `hubID`, `broadcastName`) FROM `stock_topic` WHERE `market` = 'Meats'"));
 
                 reader.Click(form, "btnNewTopic");
                 reader.WaitFor(() => reader.Control<TextBox>(form, "textTopicName").Visible);
@@ -113,10 +107,10 @@ namespace CommodityReader.Tests
                 var check = reader.Control<CheckBox>(form, "chkTopicEnabled");
                 Assert.True(reader.Ui(() => check.Checked));
                 reader.MouseClick(check);
-                reader.WaitFor(() => Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {globalTopic}") == "0");
+                reader.WaitFor(() => TestDb.Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {globalTopic}") == "0");
                 reader.MouseClick(check);
-                reader.WaitFor(() => Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {globalTopic}") == "1");
-                Assert.Equal("1", Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {hubTopic}"));
+                reader.WaitFor(() => TestDb.Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {globalTopic}") == "1");
+                Assert.Equal("1", TestDb.Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {hubTopic}"));
             }
         }
 
@@ -156,17 +150,17 @@ namespace CommodityReader.Tests
                 reader.Ui(() => box.Text = "LEG27");
                 reader.Click(form, "btnAddSymbol");
                 reader.WaitFor(() => GridSymbols(reader, form).Length == 3);
-                Assert.Equal("Feb 27 Live Cattle|LEG27|198.325", Scalar($"SELECT CONCAT_WS('|', `name`, `datafeedChar`, `price`) FROM `stock` WHERE `symbol` = 'LEG27' AND `topicID` = {globalTopic}"));
+                Assert.Equal("Feb 27 Live Cattle|LEG27|198.325", TestDb.Scalar($"SELECT CONCAT_WS('|', `name`, `datafeedChar`, `price`) FROM `stock` WHERE `symbol` = 'LEG27' AND `topicID` = {globalTopic}"));
                 Assert.Equal("displayChange,displayDate,displayPrice,displaySymbol",
-                    Scalar("SELECT GROUP_CONCAT(t.`key` ORDER BY t.`key`) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'LEG27'"));
-                Assert.Equal("Feb 2027", Scalar("SELECT t.`value` FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'LEG27' AND t.`key` = 'displayDate'"));
+                    TestDb.Scalar("SELECT GROUP_CONCAT(t.`key` ORDER BY t.`key`) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'LEG27'"));
+                Assert.Equal("Feb 2027", TestDb.Scalar("SELECT t.`value` FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'LEG27' AND t.`key` = 'displayDate'"));
                 Assert.Equal(new[] { "LEG27" }, reader.Ui(() => reader.Control<RadGridView>(form, "gridSymbols").SelectedRows.Select(r => r.Cells["symbol"].Value.ToString()).ToArray()));
 
                 // Enter adds too; a wildcard keeps the feed's name and stores the contract it found.
                 reader.Ui(() => box.Text = "KC*1");
                 reader.Post(() => Raise(box, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Return)));
                 reader.WaitFor(() => GridSymbols(reader, form).Length == 4);
-                Assert.Equal($"Coffee|{StandIn.Front("KC")}", Scalar("SELECT CONCAT_WS('|', `name`, `datafeedChar`) FROM `stock` WHERE `symbol` = 'KC*1'"));
+                Assert.Equal($"Coffee|{StandIn.Front("KC")}", TestDb.Scalar("SELECT CONCAT_WS('|', `name`, `datafeedChar`) FROM `stock` WHERE `symbol` = 'KC*1'"));
             }
         }
 
@@ -184,15 +178,15 @@ namespace CommodityReader.Tests
                 reader.Post(() => Raise(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 20, 40, 0)));
                 reader.Post(() => ReaderWindow.Field<RadContextMenu>(form, "symbolsContextMenu").Items[0].PerformClick());
                 Assert.Equal("Remove Beans Jan 27 now?", reader.Answer(DialogResult.Cancel));
-                Assert.Equal("2", Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
+                Assert.Equal("2", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
 
                 reader.Ui(() => { grid.Rows[0].IsSelected = true; grid.Rows[1].IsSelected = true; });
                 reader.Post(() => ReaderWindow.Field<RadContextMenu>(form, "symbolsContextMenu").Items[0].PerformClick());
                 Assert.Equal("Remove the 2 selected commodities?", reader.Answer(DialogResult.OK));
                 reader.WaitFor(() => GridSymbols(reader, form).Length == 0);
-                Assert.Equal("0", Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
-                Assert.Equal("0", Scalar("SELECT COUNT(*) FROM `stock_tag`"));
-                Assert.Equal("1", Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {hubTopic}"));
+                Assert.Equal("0", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
+                Assert.Equal("0", TestDb.Scalar("SELECT COUNT(*) FROM `stock_tag`"));
+                Assert.Equal("1", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {hubTopic}"));
                 Assert.Equal("(0)", reader.Ui(() => reader.Control<Label>(form, "labelSymbolCount").Text));
             }
         }

@@ -17,12 +17,6 @@ namespace CommodityReader.Tests
     /// </summary>
     public class FeedTests
     {
-        private static Instance Settings(string apiKey = StandIn.Key, string port = TestDb.Port, bool enabled = false) => new Instance
-        {
-            name = "Test Reader", MySQLServer = TestDb.Server, MySQLPort = port, MySQLUserid = TestDb.User, MySQLPassword = TestDb.Password,
-            DatabaseName = TestDb.Name, clockInterval = 120, enabled = enabled, flowURL = "", contentGroup = "Global", ApiKey = apiKey
-        };
-
         private static ReaderWindow Open(Instance instance, out FormMain form)
         {
             Globals.instances.Clear();
@@ -46,8 +40,6 @@ namespace CommodityReader.Tests
         private static Color Light(ReaderWindow reader, FormMain form) =>
             reader.Ui(() => ((Bitmap)reader.Control<PictureBox>(form, "pictureBoxDBStatus").Image).GetPixel(8, 8));
 
-        private static string Scalar(string sql) => Convert.ToString(TestDb.Execute(sql));
-
         private static uint AddTopic(int sourceId, string name, int? hubId = null, bool enabled = true, params string[] symbols)
         {
             uint id = Convert.ToUInt32(TestDb.Execute($"INSERT INTO `stock_topic` (`market`, `enabled`, `sourceID`, `hubID`, `broadcastName`) VALUES ('{name}', {(enabled ? 1 : 0)}, {sourceId}, {(hubId?.ToString() ?? "NULL")}, '{name}'); SELECT LAST_INSERT_ID();"));
@@ -61,7 +53,7 @@ namespace CommodityReader.Tests
         {
             TestDb.Clear();
             TestDb.Execute("INSERT INTO `sr_users_hub` (`hub_name`) VALUES ('Zulu'), ('Alpha');");
-            using (var reader = Open(Settings(), out FormMain form))
+            using (var reader = Open(TestDb.Reader(), out FormMain form))
             {
                 reader.Ui(() => reader.Control<TextBox>(form, "textBoxMysqlPassword").Text = "wrong");
                 reader.Click(form, "radButtonTestDBConnect");
@@ -74,8 +66,8 @@ namespace CommodityReader.Tests
                 Assert.Equal("Successful connection to database.", reader.Answer());
                 Assert.Equal(Color.LimeGreen.ToArgb(), Light(reader, form).ToArgb());
                 Assert.Equal(new[] { "Alpha", "Global", "Zulu" }, reader.Ui(() => reader.Control<ComboBox>(form, "comboBoxContentGroup").Items.Cast<string>().ToArray()));
-                Assert.Equal("Barchart", Scalar($"SELECT `name` FROM `data_source` WHERE `ID` = {SourceId(reader, form)}"));
-                Assert.Equal("Reader Inactive", Scalar("SELECT `message` FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
+                Assert.Equal("Barchart", TestDb.Scalar($"SELECT `name` FROM `data_source` WHERE `ID` = {SourceId(reader, form)}"));
+                Assert.Equal("Reader Inactive", TestDb.Scalar("SELECT `message` FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
             }
         }
 
@@ -83,11 +75,8 @@ namespace CommodityReader.Tests
         public void DatabaseRetriedWhileDown()
         {
             TestDb.Clear();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (var reader = Open(Settings(port: port.ToString()), out FormMain form))
+            int port = StandIn.FreePort();
+            using (var reader = Open(TestDb.Reader(port: port.ToString()), out FormMain form))
             {
                 Assert.Equal(Color.Red.ToArgb(), Light(reader, form).ToArgb());
                 // The database comes up at that port: a relay to MariaDB.
@@ -115,7 +104,7 @@ namespace CommodityReader.Tests
         public void ApplyKeySetsUpTheDataAccessAndRefusesABlankKey()
         {
             TestDb.Clear();
-            using (var reader = Open(Settings(apiKey: "", enabled: true), out FormMain form))
+            using (var reader = Open(TestDb.Reader(apiKey: "", enabled: true), out FormMain form))
             {
                 Assert.False(reader.Ui(() => ReaderWindow.Field<bool>(form, "apiOK")));
                 reader.Ui(() => reader.Control<TextBox>(form, "textApiKey").Text = StandIn.Key);
@@ -134,7 +123,7 @@ namespace CommodityReader.Tests
         public void ReadNowWritesQuotesAndDisplayTags()
         {
             TestDb.Clear();
-            using (var reader = Open(Settings(enabled: true), out FormMain form))
+            using (var reader = Open(TestDb.Reader(enabled: true), out FormMain form))
             {
                 int source = SourceId(reader, form);
                 AddTopic(source, "Softs", null, true, "KCK27", "ZC*1", "QQH27", "QQ*1");
@@ -145,16 +134,16 @@ namespace CommodityReader.Tests
                 reader.WaitFor(() => reader.Control<TextBox>(form, "textBoxStatus").Text.EndsWith("Feed read successfully."));
 
                 string front = StandIn.Front("ZC");
-                Assert.Equal("KCK27|348.9|", Scalar("SELECT CONCAT_WS('|', `datafeedChar`, `price`, '') FROM `stock` WHERE `symbol` = 'KCK27'"));
-                Assert.Equal(front, Scalar("SELECT `datafeedChar` FROM `stock` WHERE `symbol` = 'ZC*1'"));
+                Assert.Equal("KCK27|348.9|", TestDb.Scalar("SELECT CONCAT_WS('|', `datafeedChar`, `price`, '') FROM `stock` WHERE `symbol` = 'KCK27'"));
+                Assert.Equal(front, TestDb.Scalar("SELECT `datafeedChar` FROM `stock` WHERE `symbol` = 'ZC*1'"));
                 Assert.Equal("2026-12-11 13:15:00", Convert.ToDateTime(TestDb.Execute("SELECT `lastTrade` FROM `stock` WHERE `symbol` = 'KCK27'")).ToUniversalTime().AddHours(-6).ToString("yyyy-MM-dd HH:mm:ss"));
                 Assert.Equal("displayChange=0.50,displayDate=May 2027,displayPrice=348.90,displaySymbol=KCK27",
-                    Scalar("SELECT GROUP_CONCAT(CONCAT(t.`key`, '=', t.`value`) ORDER BY t.`key`) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'KCK27'"));
-                Assert.Equal("4", Scalar("SELECT COUNT(*) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'ZC*1'"));
+                    TestDb.Scalar("SELECT GROUP_CONCAT(CONCAT(t.`key`, '=', t.`value`) ORDER BY t.`key`) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'KCK27'"));
+                Assert.Equal("4", TestDb.Scalar("SELECT COUNT(*) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` = 'ZC*1'"));
                 // Unknown symbols are skipped, and the disabled topic is not read.
-                Assert.Equal("7,7", Scalar("SELECT GROUP_CONCAT(`price`) FROM `stock` WHERE `symbol` LIKE 'QQ%'"));
-                Assert.Equal("0", Scalar("SELECT COUNT(*) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` IN ('QQH27', 'QQ*1', 'LEZ27')"));
-                Assert.Equal("Feed read successfully.", Scalar("SELECT `message` FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
+                Assert.Equal("7,7", TestDb.Scalar("SELECT GROUP_CONCAT(`price`) FROM `stock` WHERE `symbol` LIKE 'QQ%'"));
+                Assert.Equal("0", TestDb.Scalar("SELECT COUNT(*) FROM `stock_tag` t JOIN `stock` s ON s.`ID` = t.`stockID` WHERE s.`symbol` IN ('QQH27', 'QQ*1', 'LEZ27')"));
+                Assert.Equal("Feed read successfully.", TestDb.Scalar("SELECT `message` FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
                 Assert.Equal("2:00", reader.Ui(() => reader.Control<TextBox>(form, "textBoxClock").Text));
 
                 // The next read updates the tags it inserted before.
@@ -162,7 +151,7 @@ namespace CommodityReader.Tests
                 reader.Ui(() => reader.Control<TextBox>(form, "textBoxStatus").Text = "");
                 reader.Click(form, "radButtonReadNow");
                 reader.WaitFor(() => reader.Control<TextBox>(form, "textBoxStatus").Text.EndsWith("Feed read successfully."));
-                Assert.Equal("8|0", Scalar("SELECT CONCAT_WS('|', COUNT(*), SUM(`value` = 'stale')) FROM `stock_tag`"));
+                Assert.Equal("8|0", TestDb.Scalar("SELECT CONCAT_WS('|', COUNT(*), SUM(`value` = 'stale')) FROM `stock_tag`"));
             }
         }
 
@@ -170,14 +159,14 @@ namespace CommodityReader.Tests
         public void CountdownReadsAndReportsFailures()
         {
             TestDb.Clear();
-            using (var reader = Open(Settings(enabled: true), out FormMain form))
+            using (var reader = Open(TestDb.Reader(enabled: true), out FormMain form))
             {
                 // ZCZ29 has not traded: the stand-in's blank trade time fails to parse.
                 AddTopic(SourceId(reader, form), "Far", null, true, "ZCZ29");
                 var status = reader.Control<TextBox>(form, "textBoxStatus");
                 reader.Ui(() => reader.Control<NumericUpDown>(form, "numericUpDownDatafeedInterval").Value = 1);
                 reader.WaitFor(() => status.Text.EndsWith("Failed parsing the api result in GetQuotesAsync."));
-                Assert.Equal("0|1|Failed parsing the api result in GetQuotesAsync.", Scalar("SELECT CONCAT_WS('|', `ok`, `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
+                Assert.Equal("0|1|Failed parsing the api result in GetQuotesAsync.", TestDb.Scalar("SELECT CONCAT_WS('|', `ok`, `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
 
                 reader.Ui(() => reader.Control<TextBox>(form, "textBoxMysqlPassword").Text = "wrong");
                 reader.WaitFor(() => status.Text.EndsWith("Failed to connect to the database. Work cannot be done."));
@@ -188,19 +177,19 @@ namespace CommodityReader.Tests
         public void PlayPauseTogglesTheReader()
         {
             TestDb.Clear();
-            using (var reader = Open(Settings(), out FormMain form))
+            using (var reader = Open(TestDb.Reader(), out FormMain form))
             {
                 reader.Click(form, "radButtonPlayPause");
                 reader.WaitFor(() => reader.Control<Timer>(form, "timerDatafeed").Enabled);
                 Assert.Equal(3, reader.Ui(() => reader.Control<RadButton>(form, "radButtonPlayPause").ImageIndex));
-                Assert.Equal("1|Reader Active", Scalar("SELECT CONCAT_WS('|', `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
+                Assert.Equal("1|Reader Active", TestDb.Scalar("SELECT CONCAT_WS('|', `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
 
                 reader.Click(form, "radButtonPlayPause");
                 reader.WaitFor(() => !reader.Control<Timer>(form, "timerDatafeed").Enabled);
-                Assert.Equal("0|Reader Inactive", Scalar("SELECT CONCAT_WS('|', `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
+                Assert.Equal("0|Reader Inactive", TestDb.Scalar("SELECT CONCAT_WS('|', `active`, `message`) FROM `agent_status` WHERE `instanceName` = 'Test Reader'"));
             }
 
-            using (var reader = Open(Settings(apiKey: ""), out FormMain form))
+            using (var reader = Open(TestDb.Reader(apiKey: ""), out FormMain form))
             {
                 reader.Ui(() => reader.Control<RadPageView>(form, "radPageViewMain").SelectedPage = reader.Control<RadPageViewPage>(form, "radPageRun"));
                 reader.Click(form, "radButtonPlayPause");

@@ -16,11 +16,8 @@ namespace CommodityReader.Tests
     /// </summary>
     public class InstancesTests
     {
-        private static Instance Reader(string name, int interval, string apiKey, string port = TestDb.Port) => new Instance
-        {
-            name = name, MySQLServer = TestDb.Server, MySQLPort = port, MySQLUserid = TestDb.User, MySQLPassword = TestDb.Password,
-            DatabaseName = TestDb.Name, clockInterval = interval, enabled = false, flowURL = "127.0.0.1:1/flow", contentGroup = "Global", ApiKey = apiKey
-        };
+        private static Instance Reader(string name, int interval, string apiKey, string port = TestDb.Port) =>
+            TestDb.Reader(name, interval, apiKey, port, flowURL: "127.0.0.1:1/flow");
 
         private static string Describe(Instance i) =>
             $"{i.name}|{i.MySQLServer}|{i.MySQLPort}|{i.DatabaseName}|{i.MySQLUserid}|{i.clockInterval}|{i.enabled}|{i.flowURL}|{i.contentGroup}|{i.ApiKey}";
@@ -41,15 +38,6 @@ namespace CommodityReader.Tests
             while (!reader.Ended && DateTime.Now < end)
                 Thread.Sleep(50);
             Assert.True(reader.Ended, "Exit did not end the program.");
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         [Fact]
@@ -83,7 +71,7 @@ namespace CommodityReader.Tests
         public void DeletedInstanceIsNotKeptAndExitWorksWithTheDatabaseDown()
         {
             string dataDir = ReaderWindow.NewDataDir();
-            using (var reader = Start(dataDir, Reader("Kept", 90, StandIn.Key, FreePort().ToString()), Reader("Deleted", 45, StandIn.Key)))
+            using (var reader = Start(dataDir, Reader("Kept", 90, StandIn.Key, StandIn.FreePort().ToString()), Reader("Deleted", 45, StandIn.Key)))
             {
                 FormMain deleted = reader.Forms.Single(f => f.Text == "Deleted");
                 reader.Post(() => deleted.Close());
@@ -112,7 +100,7 @@ namespace CommodityReader.Tests
             Directory.CreateDirectory(Path.Combine(served, "noport"));
             File.WriteAllText(Path.Combine(served, "full", "preferences.xml"), shipped);
             File.WriteAllText(Path.Combine(served, "noport", "preferences.xml"), string.Join("\n", shipped.Split('\n').Where(l => !l.Contains("DBPort"))));
-            int port = FreePort();
+            int port = StandIn.FreePort();
             using (Process flow = Process.Start(new ProcessStartInfo("python3", $"-m http.server {port} --bind 127.0.0.1 --directory {served}") { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true }))
             using (var reader = Start(ReaderWindow.NewDataDir(), Reader("Flow", 90, StandIn.Key)))
             {
@@ -137,7 +125,7 @@ namespace CommodityReader.Tests
                     Assert.Equal($"127.0.0.1:{port}/full", reader.Ui(() => form.GetInstance().flowURL));
 
                     // Without a DBPort the port stays as it was, here one where nothing listens.
-                    reader.Ui(() => { Box("textBoxMySqlPort").Text = FreePort().ToString(); Box("textBoxFlowURL").Text = $"127.0.0.1:{port}/noport"; });
+                    reader.Ui(() => { Box("textBoxMySqlPort").Text = StandIn.FreePort().ToString(); Box("textBoxFlowURL").Text = $"127.0.0.1:{port}/noport"; });
                     string before = reader.Ui(() => Box("textBoxMySqlPort").Text);
                     reader.Click(form, "radButtonGetDBInfo");
                     Assert.Equal("Could not connect to database.", reader.Answer());

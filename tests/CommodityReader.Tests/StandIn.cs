@@ -17,16 +17,22 @@ namespace CommodityReader.Tests
 
         static StandIn()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string address = $"http://127.0.0.1:{port}/";
+            string address = $"http://127.0.0.1:{FreePort()}/";
             Environment.SetEnvironmentVariable("ONDEMAND_BASE_ADDRESS", address);
             Server = new OnDemandServer.Server(address, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "instruments.json"));
         }
 
         public static void Start() { }
+
+        /// <summary>A loopback port where nothing listens now.</summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
 
         /// <summary>The nearest unexpired futures contract of a root, as the data file has it.</summary>
         public static string Front(string root, int nth = 1) => Server.Data.Contracts

@@ -1,5 +1,6 @@
 using System;
 using MySql.Data.MySqlClient;
+using ReaderUtils;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +18,15 @@ namespace CommodityReader.Tests
         {
             Execute("DELETE FROM `stock_tag`; DELETE FROM `stock`; DELETE FROM `stock_topic`; DELETE FROM `data_source`; DELETE FROM `agent_status`; DELETE FROM `sr_users_hub`;");
         }
+
+        /// <summary>The settings of a reader instance on the test database.</summary>
+        public static Instance Reader(string name = "Test Reader", int interval = 120, string apiKey = StandIn.Key, string port = Port, bool enabled = false, string flowURL = "") => new Instance
+        {
+            name = name, MySQLServer = Server, MySQLPort = port, MySQLUserid = User, MySQLPassword = Password,
+            DatabaseName = Name, clockInterval = interval, enabled = enabled, flowURL = flowURL, contentGroup = "Global", ApiKey = apiKey
+        };
+
+        public static string Scalar(string sql) => Convert.ToString(Execute(sql));
 
         public static object Execute(string sql)
         {
