@@ -218,12 +218,16 @@ namespace OnDemandServer
             DateTime end = DateTime.ParseExact(query["endDate"], "yyyyMMddHHmm", CultureInfo.InvariantCulture);
             string type = query["type"] ?? "daily";
             int interval = Math.Max(1, int.Parse(query["interval"] ?? "1"));
-            DateTime t = type.StartsWith("minutes") ? start
-                : type.StartsWith("weekly") ? start.Date.AddDays(-(((int)start.DayOfWeek + 6) % 7))
-                : type.StartsWith("monthly") ? new DateTime(start.Year, start.Month, 1) : start.Date;
-            for (; t <= end && t < c.expiration.AddDays(1); t = type.StartsWith("minutes") ? t.AddMinutes(interval) : type.StartsWith("weekly") ? t.AddDays(7) : type.StartsWith("monthly") ? t.AddMonths(1) : t.AddDays(1))
+            bool monthly = type.StartsWith("monthly");
+            DateTime t;
+            Func<DateTime, DateTime> next;
+            if (type.StartsWith("minutes")) { t = start; next = d => d.AddMinutes(interval); }
+            else if (type.StartsWith("weekly")) { t = start.Date.AddDays(-(((int)start.DayOfWeek + 6) % 7)); next = d => d.AddDays(7); }
+            else if (monthly) { t = new DateTime(start.Year, start.Month, 1); next = d => d.AddMonths(1); }
+            else { t = start.Date; next = d => d.AddDays(1); }
+            for (; t <= end && t < c.expiration.AddDays(1); t = next(t))
             {
-                if ((t.DayOfWeek == DayOfWeek.Saturday || t.DayOfWeek == DayOfWeek.Sunday) && !type.StartsWith("monthly"))
+                if ((t.DayOfWeek == DayOfWeek.Saturday || t.DayOfWeek == DayOfWeek.Sunday) && !monthly)
                     continue;
                 double close = Math.Round(c.lastPrice + Math.Sin(t.Ticks / 6e11) * c.lastPrice / 100, 2);
                 bars.Add(new JObject
