@@ -116,9 +116,10 @@ namespace CommodityReader.Tests
                 box.DialogResult = result;
                 return Field<string>(box, "msgbox_text");
             });
-            // Gone from the open forms, its modal loop has ended and the handler that showed it
-            // has gone on.
-            WaitFor(() => !Application.OpenForms.Cast<Form>().Contains(box));
+            // The box leaves the open forms before its modal loop ends. Once a call runs outside
+            // any ShowDialog, that loop has ended and the handler that showed the box has gone on.
+            WaitFor(() => !Application.OpenForms.Cast<Form>().Contains(box)
+                && !new StackTrace().GetFrames().Any(frame => frame.GetMethod()?.Name == "ShowDialog"));
             return text;
         }
 
