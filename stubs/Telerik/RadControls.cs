@@ -118,7 +118,13 @@ namespace Telerik.WinControls.UI
     /// <summary>A pick-only list of RadListDataItem; SelectedValue is the selected item's Value.</summary>
     public class RadDropDownList : ComboBox, ISupportInitialize
     {
-        public RadDropDownList() { DropDownStyle = ComboBoxStyle.DropDownList; }
+        public RadDropDownList()
+        {
+            DropDownStyle = ComboBoxStyle.DropDownList;
+            Items = new RadListDataItemCollection(this);
+        }
+
+        public new RadListDataItemCollection Items { get; }
         public RootRadElement RootElement { get; } = new RootRadElement();
         public bool DropDownAnimationEnabled { get; set; }
         public new event PositionChangedEventHandler SelectedIndexChanged;
@@ -138,6 +144,30 @@ namespace Telerik.WinControls.UI
 
         public void BeginInit() { }
         public void EndInit() { }
+    }
+
+    /// <summary>
+    /// A drop-down list's items. Clearing them deselects first, so that the list raises
+    /// SelectedIndexChanged at position -1 when its selected item goes away.
+    /// </summary>
+    public class RadListDataItemCollection : IEnumerable<RadListDataItem>
+    {
+        private readonly ComboBox owner;
+
+        public RadListDataItemCollection(ComboBox owner) { this.owner = owner; }
+
+        public int Count => owner.Items.Count;
+        public void Add(RadListDataItem item) => owner.Items.Add(item);
+
+        public void Clear()
+        {
+            if (owner.SelectedIndex >= 0)
+                owner.SelectedIndex = -1;
+            owner.Items.Clear();
+        }
+
+        public IEnumerator<RadListDataItem> GetEnumerator() => owner.Items.Cast<RadListDataItem>().GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class RadMenuItem : ToolStripMenuItem

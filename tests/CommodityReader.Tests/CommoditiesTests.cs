@@ -111,6 +111,10 @@ namespace CommodityReader.Tests
                 reader.MouseClick(check);
                 reader.WaitFor(() => TestDb.Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {globalTopic}") == "1");
                 Assert.Equal("1", TestDb.Scalar($"SELECT `enabled` + 0 FROM `stock_topic` WHERE `ID` = {hubTopic}"));
+
+                reader.Ui(() => reader.Control<ComboBox>(form, "comboBoxContentGroup").SelectedItem = "Alpha");
+                reader.WaitFor(() => Topics(reader, form).SequenceEqual(new[] { "Alpha Softs" }) && GridSymbols(reader, form).Length == 0);
+                Assert.False(reader.Ui(() => check.Checked));
             }
         }
 
