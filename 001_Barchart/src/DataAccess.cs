@@ -549,7 +549,7 @@ namespace Barchart
             var xData = new StockDataSummary();
             DateTime startDate = stock.StartDate, endDate = stock.EndDate;
 
-            if ((range == Fn.RangeOption.Daily) || (range == Fn.RangeOption.DailyHighLow) || (range == Fn.RangeOption.DailyHighLowClose) || (range == Fn.RangeOption.Monthly) || (range == Fn.RangeOption.Monthly12) || (range == Fn.RangeOption.Yearly10) || (range == Fn.RangeOption.Yearly))
+            if ((range == Fn.RangeOption.Daily) || (range == Fn.RangeOption.DailyHighLow) || (range == Fn.RangeOption.DailyHighLowClose) || (range == Fn.RangeOption.Weekly) || (range == Fn.RangeOption.Monthly) || (range == Fn.RangeOption.Monthly12) || (range == Fn.RangeOption.Yearly10) || (range == Fn.RangeOption.Yearly))
             {
                 xData = await GetHistoryAsync(stock.Symbol, range, startDate, endDate);
                 return xData;

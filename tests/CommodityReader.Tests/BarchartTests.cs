@@ -154,6 +154,9 @@ namespace CommodityReader.Tests
             Assert.Equal(21, daily.Data.Count);
             Assert.DoesNotContain(daily.Days, d => d.DayOfWeek == DayOfWeek.Saturday || d.DayOfWeek == DayOfWeek.Sunday);
 
+            StockDataSummary weekly = await api.GetHistoryAsync(stock, Fn.RangeOption.Weekly);
+            Assert.Equal(Enumerable.Range(0, 5).Select(w => stock.StartDate.AddDays(7 * w)), weekly.Data.Select(p => p.ValueDate));
+
             stock.StartDate = new DateTime(2026, 1, 15);
             StockDataSummary monthly = await api.GetHistoryAsync(stock, Fn.RangeOption.Monthly);
             Assert.Equal(Enumerable.Range(1, 11), monthly.Data.Select(p => p.ValueDate.Month));
