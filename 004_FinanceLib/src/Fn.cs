@@ -139,7 +139,7 @@ namespace FinanceLib
             {
 				// Drops weekend days in the span from the count, so Friday to Monday counts as 1
 				// day.
-				for (int n = 0; n < days; n++) {
+				for (int n = 0, wholeDays = days; n < wholeDays; n++) {
 					DateTime aDate = startDate.AddDays(n);
 					DayOfWeek dow = aDate.DayOfWeek;
 					if ((dow == DayOfWeek.Saturday | dow == DayOfWeek.Sunday)) {

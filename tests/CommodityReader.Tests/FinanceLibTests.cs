@@ -53,6 +53,8 @@ namespace CommodityReader.Tests
         {
             Assert.Equal(Fn.RangeOption.T4Hours, Fn.GetRangeOption(new DateTime(2020, 3, 2, 20, 0, 0), new DateTime(2020, 3, 3, 6, 0, 0)));
             Assert.Equal(Fn.RangeOption.OneDay, Fn.GetRangeOption(new DateTime(2020, 3, 2, 9, 0, 0), new DateTime(2020, 3, 2, 15, 0, 0)));
+            // Saturday to Monday holds no trading day.
+            Assert.Equal(Fn.RangeOption.OneDay, Fn.GetRangeOption(new DateTime(2020, 6, 6), new DateTime(2020, 6, 8)));
         }
 
         [Fact]
