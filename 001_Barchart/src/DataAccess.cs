@@ -91,7 +91,8 @@ namespace Barchart
             // is looked up again on the next call.
             if (!WildSymbols.TryGetValue(symbol, out realSymbol))
             {
-                // Get the real symbol then
+                // Get the real symbol then; TryGetValue left it null.
+                realSymbol = "";
                 Stock s = await GetStockDetailAsync(symbol);
                 if (s != null)
                 {
@@ -188,6 +189,7 @@ namespace Barchart
                         s.Close = quote.close;
                         s.Flag = quote.flag;
                         s.Settlement = quote.settlement;
+                        s.Volume = quote.volume;
                         s.CurrentTradeTimestamp = quote.tradeTimestamp;
                         stocks.Add(s);
                     }

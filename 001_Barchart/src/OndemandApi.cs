@@ -358,7 +358,7 @@ namespace Barchart
         string GetSymbolSearchUrl(string searchText, uint limit = 99, string exchanges = "")
         {
             string exchangeList = CleanExchangeList(exchanges);
-            return $"getSymbolLookUp.json?apikey={this.ApiKey}&keyword={searchText}&limit={limit}&fields=type{exchangeList}";
+            return $"getSymbolLookUp.json?apikey={this.ApiKey}&keyword={Uri.EscapeDataString(searchText)}&limit={limit}&fields=type{exchangeList}";
         }
 
         internal async Task<SymbolSearchResult> GetSymbolsAsync(string searchText, uint limit = 99, string exchanges = "")
