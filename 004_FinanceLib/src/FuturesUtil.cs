@@ -51,17 +51,13 @@ namespace FinanceLib
         }
 
         /// <summary>
-        /// Takes the last two characters as the year; 00 to 18 map to the 2100s, so "ESZ18" gives
-        /// 2118 and "ESZ25" gives 2025. Non-digits throw.
+        /// Takes the last two characters as the year in the 2000s, so "ESZ18" gives 2018 and
+        /// "ESZ25" gives 2025. Non-digits throw.
         /// </summary>
         public static int GetFullYear(string symbol)
         {
             if(string.IsNullOrWhiteSpace(symbol) || symbol.Length < 4) { return 0; }
             int year = Convert.ToInt32(symbol.Right(2));
-            if (year < 19)
-            {
-                return 2100 + year;
-            }
             return 2000 + year;
         }
 

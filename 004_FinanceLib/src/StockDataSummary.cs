@@ -83,6 +83,8 @@ namespace FinanceLib
       // Merged items are appended at the end, so each list is sorted again.
       AddList(Days, s.Days);
       Days.Sort();
+      // Each day keeps its earliest start, so DayStarts matches Days.
+      DayStarts = DayStarts.Concat(s.DayStarts).GroupBy(d => d.Date).Select(g => g.Min()).OrderBy(d => d).ToList();
       AddList(Months, s.Months);
       Months.Sort();
       AddList(Years, s.Years);

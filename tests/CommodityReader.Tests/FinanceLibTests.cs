@@ -75,7 +75,7 @@ namespace CommodityReader.Tests
             Assert.Equal("Dec 2025", FuturesUtil.GetContractMonthYear("ZCZ25", FuturesUtil.MonthNameStyle.Abbreviation, FuturesUtil.YearStyle.FullYear));
             Assert.Equal("March '26", FuturesUtil.GetContractMonthYear("KCH26", FuturesUtil.MonthNameStyle.FullName, FuturesUtil.YearStyle.Apostrophed));
             Assert.Equal("Jul", FuturesUtil.GetContractMonth("LEN26", FuturesUtil.MonthNameStyle.Abbreviation));
-            Assert.Equal(2118, FuturesUtil.GetFullYear("ESZ18"));
+            Assert.Equal(2018, FuturesUtil.GetFullYear("ESZ18"));
             Assert.Equal("100'16", FuturesUtil.CalculateDisplayValue(100.5, "4"));
             Assert.Equal("100'16", string.Format(new CommodityValueFormatProvider(), "{0:basecode4}", 100.5));
             Assert.Equal("4", string.Format(new CommodityValueFormatProvider(), "{0}", 3.7));
@@ -194,6 +194,7 @@ namespace CommodityReader.Tests
 
             Assert.Equal(new double[] { 1, 3, 4 }, later.Data.Select(p => p.Value));
             Assert.Equal(new[] { new DateTime(2025, 12, 31), new DateTime(2026, 2, 3) }, later.Days);
+            Assert.Equal(new[] { new DateTime(2025, 12, 31, 15, 0, 0), new DateTime(2026, 2, 3, 10, 30, 0) }, later.DayStarts);
             Assert.Equal(new[] { new DateTime(2025, 12, 1), new DateTime(2026, 2, 1) }, later.Months);
             Assert.Equal(new[] { 2025, 2026 }, later.Years);
             Assert.Equal(3, later.Hours.Count);
