@@ -183,9 +183,8 @@ namespace CommodityReader
         // ToggleDBStatus reconnects dbConnGUI itself to load the content groups.
         await DBDisconnectGUIAsync();
 
-        // ToggleDBStatus is async void and not awaited, so whatever it does after its first await
-        // continues once this handler moves on.
-        ToggleDBStatus(dbConnected);
+        // Awaited inside the mutex, since it reads the content groups through dbConnGUI.
+        await ToggleDBStatus(dbConnected);
 
         // Must come after ToggleDBStatus. It reports through agentStatus only when dbOK is set,
         // and agentStatus is created there.
@@ -448,7 +447,7 @@ WHERE `stockID` = @stockID
       timerDatafeed.Enabled = radButtonReadNow.Enabled = dbOK && apiOK && this.enabled;
     }
 
-    private async void ToggleDBStatus(bool ok)
+    private async Task ToggleDBStatus(bool ok)
     {
       this.dbOK = ok;
       if (ok)
@@ -540,12 +539,12 @@ WHERE `stockID` = @stockID
         await this.DBInitGUIAsync();
         if (!await this.DBConnectGUIAsync())
         {
-          this.ToggleDBStatus(false);
+          await this.ToggleDBStatus(false);
           MessageBox.Show("Could not connect to database.");
         }
         else
         {
-          this.ToggleDBStatus(true);
+          await this.ToggleDBStatus(true);
           await this.DBDisconnectGUIAsync();
 
           MessageBox.Show("Successful connection to database.");
@@ -700,7 +699,7 @@ WHERE `stockID` = @stockID
         {
           // Only success is reported here. A failed retry leaves the red status and the timer
           // running.
-          this.ToggleDBStatus(true);
+          await this.ToggleDBStatus(true);
           await this.DBDisconnectGUIAsync();
         }
       }
@@ -1216,7 +1215,17 @@ VALUES (@name, 1, @sourceId, @hubId, @name);";
       if (match != null)
         this.chkTopicEnabled.Checked = match.IsEnabled;
 
-      await this.LoadSymbolList(topicId);
+      // A delete on the pool thread may be using dbConnGUI.
+      await UiDatabaseConnMutex.WaitAsync();
+      try
+      {
+        await this.LoadSymbolList(topicId);
+      }
+      finally
+      {
+        // Race Stopper
+        UiDatabaseConnMutex.Release();
+      }
     }
 
     /// <summary>
@@ -1297,12 +1306,14 @@ WHERE `ID` = @topicId
               else
                 tran.Rollback();
 
-              tran.Commit();
+              if (success)
+                tran.Commit();
             }
           }
 
         string tense = enabled ? "enabled" : "disabled";
-        ErrorLog.Log("The topic " + topic.Name + " was " + tense + ".");
+        if (success)
+          ErrorLog.Log("The topic " + topic.Name + " was " + tense + ".");
       }
       catch (Exception ex)
       {
@@ -1641,11 +1652,23 @@ VALUES (@name, @topicId, @charId, @symbol, 1, @volume, @priceChange, @price, @la
           // Confirm removal
           if (MessageBox.Show(removeCount == 1 ? "Remove " + removeSymbol + " now?" :
             $"Remove the {removeCount} selected commodities?", "Confirm Removal", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.OK)
-            await Task.Run(() =>
+          {
+            // The pool thread uses dbConnGUI, so it holds the mutex like every other user.
+            await UiDatabaseConnMutex.WaitAsync();
+            try
             {
-              // process on separate thread so the UI updates as we step this away.
-              return DeleteSymbolsAsync(selectedRows, progress);
-            } );
+              await Task.Run(() =>
+              {
+                // process on separate thread so the UI updates as we step this away.
+                return DeleteSymbolsAsync(selectedRows, progress);
+              } );
+            }
+            finally
+            {
+              // Race Stopper
+              UiDatabaseConnMutex.Release();
+            }
+          }
         }
         return;
       }
@@ -1716,7 +1739,8 @@ VALUES (@name, @topicId, @charId, @symbol, 1, @volume, @priceChange, @price, @la
       catch (System.Exception ex)
       {
         ErrorLog.Log("ERROR: Failed: " + errorContextMsg, ex); // SAFETY: logging is always appropriate flow control for fails
-        MessageBox.Show("An error occurred - please see the log for details.");
+        // Runs on the pool thread, so the message box is shown on the UI thread.
+        this.Invoke((MethodInvoker)(() => MessageBox.Show("An error occurred - please see the log for details.")));
 
         success = false;
       }
