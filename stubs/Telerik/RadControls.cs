@@ -270,7 +270,13 @@ namespace Telerik.WinControls.UI
         internal GridViewRowCollection(DataGridView grid) { this.grid = grid; }
         public int Count => grid.Rows.Count;
         public GridViewRowInfo this[int index] => new GridViewRowInfo(grid.Rows[index]);
-        public void Remove(GridViewRowInfo row) => grid.Rows.Remove(row.Row);
+        // A bound row leaves its data source, and the grid drops the row the source reports
+        // deleted; Mono's Rows.Remove on a bound grid takes the last row off instead.
+        public void Remove(GridViewRowInfo row)
+        {
+            if (row.DataBoundItem is DataRowView view) view.Delete();
+            else grid.Rows.Remove(row.Row);
+        }
     }
 
     /// <summary>

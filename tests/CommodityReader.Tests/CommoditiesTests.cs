@@ -178,20 +178,21 @@ namespace CommodityReader.Tests
                 var grid = reader.Control<RadGridView>(form, "gridSymbols");
                 TestDb.Execute($"INSERT INTO `stock_tag` (`stockID`, `key`, `value`, `type`) SELECT `ID`, 'displaySymbol', `symbol`, 'text' FROM `stock` WHERE `topicID` = {globalTopic}");
 
-                reader.Ui(() => { grid.ClearSelection(); grid.Rows[0].IsSelected = true; });
                 reader.Post(() => Raise(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 20, 40, 0)));
-                reader.Post(() => ReaderWindow.Field<RadContextMenu>(form, "symbolsContextMenu").Items[0].PerformClick());
-                Assert.Equal("Remove Beans Jan 27 now?", reader.Answer(DialogResult.Cancel));
-                Assert.Equal("2", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
-
                 reader.Ui(() => { grid.Rows[0].IsSelected = true; grid.Rows[1].IsSelected = true; });
                 reader.Post(() => ReaderWindow.Field<RadContextMenu>(form, "symbolsContextMenu").Items[0].PerformClick());
-                Assert.Equal("Remove the 2 selected commodities?", reader.Answer(DialogResult.OK));
-                reader.WaitFor(() => GridSymbols(reader, form).Length == 0);
-                Assert.Equal("0", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
-                Assert.Equal("0", TestDb.Scalar("SELECT COUNT(*) FROM `stock_tag`"));
+                Assert.Equal("Remove the 2 selected commodities?", reader.Answer(DialogResult.Cancel));
+                Assert.Equal("2", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {globalTopic}"));
+
+                // The first row goes, and the grid keeps the other one.
+                reader.Ui(() => { grid.ClearSelection(); grid.Rows[0].IsSelected = true; });
+                reader.Post(() => ReaderWindow.Field<RadContextMenu>(form, "symbolsContextMenu").Items[0].PerformClick());
+                Assert.Equal("Remove Beans Jan 27 now?", reader.Answer(DialogResult.OK));
+                reader.WaitFor(() => reader.Ui(() => reader.Control<Label>(form, "labelSymbolCount").Text) == "(1)");
+                Assert.Equal(new[] { "ZCH27" }, GridSymbols(reader, form));
+                Assert.Equal("ZCH27", TestDb.Scalar($"SELECT GROUP_CONCAT(`symbol`) FROM `stock` WHERE `topicID` = {globalTopic}"));
+                Assert.Equal("ZCH27", TestDb.Scalar("SELECT GROUP_CONCAT(`value`) FROM `stock_tag`"));
                 Assert.Equal("1", TestDb.Scalar($"SELECT COUNT(*) FROM `stock` WHERE `topicID` = {hubTopic}"));
-                Assert.Equal("(0)", reader.Ui(() => reader.Control<Label>(form, "labelSymbolCount").Text));
             }
         }
     }
