@@ -1614,9 +1614,9 @@ VALUES (@name, @topicId, @charId, @symbol, 1, @volume, @priceChange, @price, @la
     {
       this.symbolsContextMenu = new RadContextMenu();
 
-      var specIdx = new RadMenuItem("Remove");
-      specIdx.Click += gridSymbols_Delete;
-      symbolsContextMenu.Items.Add(specIdx);
+      var menuItemRemove = new RadMenuItem("Remove");
+      menuItemRemove.Click += gridSymbols_Delete;
+      symbolsContextMenu.Items.Add(menuItemRemove);
     }
 
     private void gridSymbols_ContextMenuOpening(object sender, ContextMenuOpeningEventArgs e)
@@ -1719,7 +1719,7 @@ VALUES (@name, @topicId, @charId, @symbol, 1, @volume, @priceChange, @price, @la
 
         // errorContextMsg is updated before each stage so the log says which step failed.
         errorContextMsg = $"Opening the destination database."; // SAFETY: always provide a fail message for sql operations - ALWAYS!
-        string instance = "";
+        string removedMessage = "";
         if (await this.DBConnectGUIAsync())
         {
           using (MySqlCommand cmd = new MySqlCommand("", this.dbConnGUI))
@@ -1731,8 +1731,8 @@ VALUES (@name, @topicId, @charId, @symbol, 1, @volume, @priceChange, @price, @la
             // The affected-row count is not checked, so deleting an ID that is already gone still
             // counts as success.
             await cmd.ExecuteNonQueryAsync();
-            instance = $"Removed {symbol} {symbolName}.";
-            ErrorLog.Log( ErrorLogType.Display, $"{symbolId} - {instance}");
+            removedMessage = $"Removed {symbol} {symbolName}.";
+            ErrorLog.Log( ErrorLogType.Display, $"{symbolId} - {removedMessage}");
           }
         }
       }
