@@ -35,22 +35,22 @@ namespace FinanceLib
     public DataNotFoundException(string message, string stockSymbol)
       : base(message)
     {
-      this._stockCode = stockSymbol;
+      this._stockSymbol = stockSymbol;
     }
 
     public DataNotFoundException(string message, string stockSymbol, Exception inner)
       : base(message, inner)
     {
-      this._stockCode = stockSymbol;
+      this._stockSymbol = stockSymbol;
     }
 
-    private readonly string _stockCode;
+    private readonly string _stockSymbol;
 
     public string StockSymbol
     {
       get
       {
-        return this._stockCode;
+        return this._stockSymbol;
       }
     }
   }

@@ -52,7 +52,7 @@ namespace FinanceLib
         public static DateTime ToDateTime(double unixTimestamp)
         {
             // The result is in the machine's local zone, not Eastern.
-            var dt = UnixEpoch; dt = dt.AddSeconds(unixTimestamp); dt = dt.ToLocalTime(); return dt;
+            return UnixEpoch.AddSeconds(unixTimestamp).ToLocalTime();
         }
         public enum RangeOption
         {

@@ -78,8 +78,7 @@ namespace FinanceLib
             var monthName = nameStyle == MonthNameStyle.FullName ? GetMonthName(monthCode) : GetMonthAbbreviation(monthCode);            
             if (yearStyle == YearStyle.FullYear)
             {
-                var yInt = GetFullYear(symbol);
-                yearStr = yInt.ToString();
+                yearStr = GetFullYear(symbol).ToString();
             }
             else if (yearStyle == YearStyle.Apostrophed)
             {
@@ -160,25 +159,21 @@ namespace FinanceLib
         {
             if(!value.HasValue) { return "";}
             
-            double d = value.Value;
-            int i;
             string sign = "";
-            string s;
-            if (d < 0) { sign = "-";}
-            double m = Math.Abs(d);
-            double intValue = Math.Truncate(m);
-            double newFraction = m - intValue;
+            if (value.Value < 0) { sign = "-";}
+            double absValue = Math.Abs(value.Value);
+            double intValue = Math.Truncate(absValue);
+            double newFraction = absValue - intValue;
             // Math.Round uses banker's rounding, so exact halves go to the even numerator.
-            i = Convert.ToInt32(Math.Round(newFraction * denominator));
+            int numerator = Convert.ToInt32(Math.Round(newFraction * denominator));
 
             //Adjust special case like 100.99 used to show like 100'31, now should fix to 101'0
-            if (i == denominator)
+            if (numerator == denominator)
             {                
                 intValue++;
-                i = 0;
+                numerator = 0;
             }
-            s = string.Format("{0}{1}'{2}", sign, intValue, i);
-            return s;
+            return string.Format("{0}{1}'{2}", sign, intValue, numerator);
         }
     }
 }
